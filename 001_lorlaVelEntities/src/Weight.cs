@@ -62,7 +62,7 @@ namespace lorlaVel.Entities{
                                                             _ => throw new InvalidOperationException( "Unit not specified." )
                                                         };
 
-        public static readonly Weight Identity = new (0,WeightUnit.Pounds);
+        public static readonly Weight Identity = new (0M,WeightUnit.Pounds);
 
         /// <summary>
         /// Compares after converting the other weight into this unit, so 1 kg equals 2.2046 lb.
