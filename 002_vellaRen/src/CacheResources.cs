@@ -249,7 +249,7 @@ namespace vellaRen
                 RestRequest request = _service.BuildRequest(resource);
                 var response = await _service.Client.GetAsync<EntitySyncTotals>(request);
 
-                msg.Add($"{entityType} Sntity Sync Totals");
+                msg.Add($"{entityType} Entity Sync Totals");
                 msg.Add($"    Total Entities: {response.TotalEntities}");
                 msg.Add($"    Total Pending:  {response.TotalPending}");
                 msg.Add($"    Total Failed:   {response.TotalFailed}");
