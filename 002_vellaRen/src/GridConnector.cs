@@ -235,28 +235,28 @@ namespace vellaRen
                 // Example: price 10.00, discount 1.00, quantity 3, order discount 2.00 gives
                 // 25.00.
                 currentTotal += ((line.Price - (line.Discount ?? 0.0000m)) * line.Quantity) - (line.OrderDiscount ?? 0.0000m);
-                // TaxDetails is only assigned when the cart line had tax details, so this loop
-                // expects every line to have come from a cart with a non-null TaxDetails list.
-                foreach (var lineTaxDetail in line.TaxDetails)
+                // TaxDetails is only assigned when the cart line had tax details; a line without
+                // them adds no tax.
+                foreach (var lineTaxDetail in line.TaxDetails ?? Enumerable.Empty<lorlaVel.Connectors.Grid.Sales.TaxDetail>())
                 {
                     currentTotal += lineTaxDetail.Amount;
                 }
             }
-            // Shipments is only created when cart.Shipments is not null, so this loop expects the
-            // cart to carry a shipments list, even an empty one.
-            foreach (var shipment in transaction.Shipments)
+            // Shipments is only created when cart.Shipments is not null; a cart without one adds
+            // no shipment charges.
+            foreach (var shipment in transaction.Shipments ?? Enumerable.Empty<SalesTransShipment>())
             {
                 // Each shipment adds its charge less its discount, with a missing discount counted
                 // as zero, plus its tax amounts.
                 currentTotal += (shipment.Charge - (shipment.Discount ?? 0.0000m));
-                foreach (var shipTaxDetail in shipment.TaxDetails)
+                foreach (var shipTaxDetail in shipment.TaxDetails ?? Enumerable.Empty<lorlaVel.Connectors.Grid.Sales.TaxDetail>())
                 {
                     currentTotal += shipTaxDetail.Amount;
                 }
             }
             // Accounts is only created when cart.Accounts is not null; account amounts are added
             // to the total with their sign as given.
-            foreach (var account in transaction.Accounts)
+            foreach (var account in transaction.Accounts ?? Enumerable.Empty<SalesTransAccount>())
             {
                 currentTotal += account.Amount;
             }
@@ -414,10 +414,8 @@ namespace vellaRen
                 msg.Add(string.Format("GetLoyaltyAccountsAsync returned {0} transactions.", accountBalances.Count()));
                 foreach (var balance in accountBalances)
                 {
-                    // The name uses a null-conditional, but Type reads LoyaltyAccountClass
-                    // directly, so a balance without a class throws and drops the rest of the
-                    // list.
-                    msg.Add(string.Format($"    Account: {balance.LoyaltyAccountClass?.Name} ({balance.LoyaltyAccountClass.Type}) Balance: {balance.Balance} "));
+                    // A balance without a class shows an empty name and type.
+                    msg.Add(string.Format($"    Account: {balance.LoyaltyAccountClass?.Name} ({balance.LoyaltyAccountClass?.Type}) Balance: {balance.Balance} "));
 
                 }
                 if (accountBalances != null)

@@ -90,6 +90,19 @@ namespace vellaRen.Tests
         }
 
         [Fact]
+        public async Task SubmitsACartThatLacksTaxDetailsShipmentsOrAccounts()
+        {
+            var sale = (await Cart(SaleCart)).Cart;
+            sale.Lines[0].TaxDetails = null;
+            sale.Shipments[0].TaxDetails = null;
+            sale.Accounts = null;
+            Assert.Equal("Sales transaction 'T-1' stored with 4 lines and payments of 66.02.", (await Connector().SubmitSalesTransactionAsync(sale, "T-1", "CASH", "S001", "POS1")).Message);
+            var inStore = (await Cart(QuoteCart)).Cart;
+            inStore.Shipments = null;
+            Assert.Equal("Sales transaction 'Q-1' stored with 1 lines and payments of 84.80.", (await Connector().SubmitSalesTransactionAsync(inStore, "Q-1", "CASH", "S001", "POS1")).Message);
+        }
+
+        [Fact]
         public async Task QuotesUseTheListPrice()
         {
             await Connector().SubmitSalesTransactionAsync((await Cart(QuoteCart)).Cart, "Q-1", "CASH", "S001", "POS1");
