@@ -20,6 +20,7 @@ namespace vellaRen
         private string _previousUrl = null;
         private string _homeUrl = null;
         private string _url;
+        private Task _clearingBrowsingData;
         private IContainer components;
         public string CartExternalId { get; set; }
         public string CartSourceExternalId { get; set; }
@@ -264,12 +265,26 @@ namespace vellaRen
         }
         /// <summary>
         /// Browsing data is cleared on every close so the next session starts without the previous
-        /// login.
+        /// login: the close waits for the clearing and then goes on with its result. A browser that
+        /// never became ready has none.
         /// </summary>
         private async void AlertForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            await webView.CoreWebView2.Profile.ClearBrowsingDataAsync()
-                .ConfigureAwait(true);
+            if (webView.CoreWebView2 == null || _clearingBrowsingData?.IsCompleted == true)
+            {
+                return;
+            }
+            // A close asked for while the data is being cleared waits for the first one.
+            e.Cancel = true;
+            if (_clearingBrowsingData != null)
+            {
+                return;
+            }
+            var result = DialogResult;
+            _clearingBrowsingData = webView.CoreWebView2.Profile.ClearBrowsingDataAsync();
+            await _clearingBrowsingData.ConfigureAwait(true);
+            DialogResult = result;
+            Close();
         }
         /// <summary>
         /// Handles Escape when focus is on the form itself; Close without a result leaves

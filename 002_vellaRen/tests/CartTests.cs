@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using lorlaVel.Connectors.LoyaltyEngine;
@@ -95,6 +98,20 @@ namespace vellaRen.Tests
             public WebView2 Browser => Controls.OfType<WebView2>().Single();
 
             public void PressEscape() => ProcessDialogKey(Keys.Escape);
+
+            /// <summary>
+            /// The window thread takes this context on at Load, where the form's handlers begin.
+            /// </summary>
+            public SynchronizationContext Context { get; set; }
+
+            protected override void OnLoad(EventArgs e)
+            {
+                if (Context != null)
+                {
+                    SynchronizationContext.SetSynchronizationContext(Context);
+                }
+                base.OnLoad(e);
+            }
         }
 
         private const string Start = "http://127.0.0.1/rewards/start";
@@ -106,6 +123,8 @@ namespace vellaRen.Tests
             {
                 var dialog = new RewardsDialog(Start);
                 WebView2 browser = null;
+                string[] historyAtClose = null;
+                dialog.FormClosed += (s, e) => historyAtClose = browser.CoreWebView2.Profile.History.ToArray();
                 dialog.Shown += (s, e) =>
                 {
                     browser = dialog.Browser;
@@ -115,7 +134,7 @@ namespace vellaRen.Tests
                 };
                 Assert.Equal(DialogResult.OK, dialog.ShowDialog());
                 Assert.True(browser.CoreWebView2.Settings.AreDevToolsEnabled);
-                Assert.Empty(browser.CoreWebView2.Profile.History);
+                Assert.Empty(historyAtClose);
                 return Task.CompletedTask;
             });
         }
@@ -145,6 +164,44 @@ namespace vellaRen.Tests
                 escaped.Shown += (s, e) => escaped.PressEscape();
                 Assert.Equal(DialogResult.Cancel, escaped.ShowDialog());
                 return Task.CompletedTask;
+            });
+        }
+
+        /// <summary>
+        /// Posts to the window thread's context and keeps the message of what the posted work throws:
+        /// an async void handler's failure is posted there.
+        /// </summary>
+        private class FailureRecorder : SynchronizationContext
+        {
+            public SynchronizationContext Ui { get; } = Current;
+
+            public List<string> Failures { get; } = new List<string>();
+
+            public override void Post(SendOrPostCallback d, object state) => Ui.Post(s =>
+            {
+                try
+                {
+                    d(s);
+                }
+                catch (Exception e)
+                {
+                    Failures.Add(e.Message);
+                }
+            }, state);
+        }
+
+        [Fact]
+        public void ClosingWithNoBrowserReadyFailsOnlyForTheMissingAddress()
+        {
+            OnUiThread(async () =>
+            {
+                var recorder = new FailureRecorder();
+                var dialog = new RewardsDialog("") { Context = recorder };
+                dialog.Shown += (s, e) => dialog.PressEscape();
+                Assert.Equal(DialogResult.Cancel, dialog.ShowDialog());
+                await Task.Delay(100);
+                SynchronizationContext.SetSynchronizationContext(recorder.Ui);
+                Assert.Equal(new[] { "No url provided." }, recorder.Failures);
             });
         }
     }

@@ -87,10 +87,13 @@ namespace Microsoft.Web.WebView2.Core
     {
         public List<string> History { get; } = new List<string>();
 
-        public Task ClearBrowsingDataAsync()
+        /// <summary>
+        /// Completes later, as the real control's clearing does.
+        /// </summary>
+        public async Task ClearBrowsingDataAsync()
         {
+            await Task.Yield();
             History.Clear();
-            return Task.CompletedTask;
         }
     }
 
