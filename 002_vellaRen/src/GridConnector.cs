@@ -106,62 +106,62 @@ namespace vellaRen
             int number = 0;
 
             //pre-assign cart lines with ExternalId values.  Look for the highest Numbr used already.
-            foreach (var CartLine in cart.Lines)
+            foreach (var cartLine in cart.Lines)
             {
                 int lineExternalId;
                 // Only numeric ExternalIds count toward the highest number; non-numeric ones are
                 // kept but ignored here.
-                if (int.TryParse(CartLine.ExternalId, out lineExternalId))
+                if (int.TryParse(cartLine.ExternalId, out lineExternalId))
                 {
                     if (lineExternalId > number)
                         number = lineExternalId;
                 }
             }
             //Add external ids for those with empty values, starting after the max (or 0).
-            foreach (var CartLine in cart.Lines)
+            foreach (var cartLine in cart.Lines)
             {
                 // This writes the new ExternalId back onto the caller's cart line, so the cart is
                 // changed as a side effect.
-                if (string.IsNullOrWhiteSpace(CartLine.ExternalId))
+                if (string.IsNullOrWhiteSpace(cartLine.ExternalId))
                 {
                     // Pre-increment makes the first generated id one past the highest found.
                     // Example: existing ids "2" and "7" plus two blank lines give "8" and "9";
                     // with no numeric ids they get "1" and "2".
-                    CartLine.ExternalId = (++number).ToString();
+                    cartLine.ExternalId = (++number).ToString();
                 }
             }
 
-            foreach (var CartLine in cart.Lines)
+            foreach (var cartLine in cart.Lines)
             {
                 var line = new SalesTransLine();
                 // Line Number takes the cart line ExternalId, which the loops above have filled
                 // for every blank entry.
-                line.Number = CartLine.ExternalId;
-                line.ShipmentNumber = CartLine.ShipmentNumber;
+                line.Number = cartLine.ExternalId;
+                line.ShipmentNumber = cartLine.ShipmentNumber;
 
                 // Quote carts use the list price; every other status uses the sale price.
-                line.Price = cart.Status == CartStatus.Quote ? CartLine.Price : CartLine.SalePrice;
-                line.Quantity = CartLine.Quantity;
-                line.Discount = CartLine.Discount;
-                line.DiscountReasonCode = CartLine.DiscountReasonCode;
-                line.OrderDiscount = CartLine.OrderDiscount;
-                line.ProductCode = CartLine.ProductCode;
-                line.ProductExternalId = CartLine.ProductExternalId;
-                line.ProductName = CartLine.ProductName;
-                line.CategoryCode = CartLine.CategoryCode;
-                line.CategoryExternalId = CartLine.CategoryExternalId;
-                line.Comment = CartLine.Comment;
-                line.DepartmentCode = CartLine.DepartmentCode;
-                line.DepartmentExternalId = CartLine.DepartmentExternalId;
-                line.Discount = CartLine.Discount;
+                line.Price = cart.Status == CartStatus.Quote ? cartLine.Price : cartLine.SalePrice;
+                line.Quantity = cartLine.Quantity;
+                line.Discount = cartLine.Discount;
+                line.DiscountReasonCode = cartLine.DiscountReasonCode;
+                line.OrderDiscount = cartLine.OrderDiscount;
+                line.ProductCode = cartLine.ProductCode;
+                line.ProductExternalId = cartLine.ProductExternalId;
+                line.ProductName = cartLine.ProductName;
+                line.CategoryCode = cartLine.CategoryCode;
+                line.CategoryExternalId = cartLine.CategoryExternalId;
+                line.Comment = cartLine.Comment;
+                line.DepartmentCode = cartLine.DepartmentCode;
+                line.DepartmentExternalId = cartLine.DepartmentExternalId;
+                line.Discount = cartLine.Discount;
 
                 //TaxDetails
-                if (CartLine.TaxDetails != null)
+                if (cartLine.TaxDetails != null)
                 {
                     // A fresh list is built so the transaction holds its own Grid tax detail
                     // objects instead of the cart's.
                     line.TaxDetails = new List<lorlaVel.Connectors.Grid.Sales.TaxDetail>();
-                    foreach (var lineTaxDetail in CartLine.TaxDetails)
+                    foreach (var lineTaxDetail in cartLine.TaxDetails)
                     {
                         lorlaVel.Connectors.Grid.Sales.TaxDetail detail = new lorlaVel.Connectors.Grid.Sales.TaxDetail();
                         detail.Amount = lineTaxDetail.Amount;
@@ -180,28 +180,28 @@ namespace vellaRen
             if (cart.Shipments != null)
             {
                 transaction.Shipments = new List<SalesTransShipment>();
-                foreach (var CartShipment in cart.Shipments)
+                foreach (var cartShipment in cart.Shipments)
                 {
-                    var Shipment = new SalesTransShipment();
-                    Shipment.Charge = CartShipment.Charge;
-                    Shipment.Discount = CartShipment.Discount;
+                    var shipment = new SalesTransShipment();
+                    shipment.Charge = cartShipment.Charge;
+                    shipment.Discount = cartShipment.Discount;
 
                     //TaxDetails
-                    if (CartShipment.TaxDetails != null)
+                    if (cartShipment.TaxDetails != null)
                     {
-                        Shipment.TaxDetails = new List<lorlaVel.Connectors.Grid.Sales.TaxDetail>();
-                        foreach (var shipTaxDetail in CartShipment.TaxDetails)
+                        shipment.TaxDetails = new List<lorlaVel.Connectors.Grid.Sales.TaxDetail>();
+                        foreach (var shipTaxDetail in cartShipment.TaxDetails)
                         {
                             lorlaVel.Connectors.Grid.Sales.TaxDetail detail = new lorlaVel.Connectors.Grid.Sales.TaxDetail();
                             detail.Amount = shipTaxDetail.Amount;
                             detail.Rate = shipTaxDetail.Rate;
                             detail.Code = shipTaxDetail.Code;
 
-                            Shipment.TaxDetails.Add(detail);
+                            shipment.TaxDetails.Add(detail);
                         }
                     }
 
-                    transaction.Shipments.Add(Shipment);
+                    transaction.Shipments.Add(shipment);
                 }
             }
 
