@@ -55,7 +55,6 @@ namespace vellaRen
 
             transaction.Created = cart.Created;
             transaction.CreatedLocal = cart.CreatedLocal;
-            transaction.Created = cart.Created;
             transaction.CashierCode = cart.CashierCode;
             transaction.ChannelCode = cart.ChannelCode;
             transaction.Title = cart.Title;
@@ -153,7 +152,6 @@ namespace vellaRen
                 line.Comment = cartLine.Comment;
                 line.DepartmentCode = cartLine.DepartmentCode;
                 line.DepartmentExternalId = cartLine.DepartmentExternalId;
-                line.Discount = cartLine.Discount;
 
                 //TaxDetails
                 if (cartLine.TaxDetails != null)
