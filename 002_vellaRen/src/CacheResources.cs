@@ -89,14 +89,14 @@ namespace vellaRen
 
                 // The default order is by entity count, largest first. Detail mode replaces it
                 // with an alphabetical order by type name.
-                var caches2 = response.OrderByDescending(c => c["NumEntities"]);
+                var caches = response.OrderByDescending(c => c["NumEntities"]);
                 if(fShowDetail)
                 {
                     // Sorting is deferred, so nothing is ordered until the loop below enumerates
                     // it.
-                    caches2 = response.OrderBy(c => c["TypeName"]);
+                    caches = response.OrderBy(c => c["TypeName"]);
                 }
-                foreach (var cache in caches2)
+                foreach (var cache in caches)
                 {
                     if(fShowDetail)
                     {
