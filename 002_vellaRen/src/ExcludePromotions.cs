@@ -236,7 +236,7 @@ namespace vellaRen
             SetAllCheckedListItems(excludedPromos, CheckState.Checked);
         }
 
-        private void bSelectAllNone_Click(object sender, EventArgs e)
+        private void bSelectNoneExclude_Click(object sender, EventArgs e)
         {
             SetAllCheckedListItems(excludedPromos, CheckState.Unchecked);
         }
@@ -374,7 +374,7 @@ namespace vellaRen
             this.bSelectNoneExclude.TabIndex = 3;
             this.bSelectNoneExclude.Text = "Select None";
             this.bSelectNoneExclude.UseVisualStyleBackColor = true;
-            this.bSelectNoneExclude.Click += new System.EventHandler(this.bSelectAllNone_Click);
+            this.bSelectNoneExclude.Click += new System.EventHandler(this.bSelectNoneExclude_Click);
             this.bSelectNoneExclude.Enabled = false;
             // 
             // bSelectAllExclude
