@@ -305,17 +305,15 @@ namespace vellaRen
         /// </summary>
         public async Task InitializeCoreWebView2Async(WebView2 wv, string userDataFolder = null)
         {
-            CoreWebView2EnvironmentOptions options = null;
-            CoreWebView2Environment c;
             if (String.IsNullOrEmpty(userDataFolder))
             {
                 userDataFolder = Path.Combine(Path.GetTempPath(), Assembly.GetExecutingAssembly().GetName().Name);
             }
-            c = await CoreWebView2Environment.CreateAsync(
+            var environment = await CoreWebView2Environment.CreateAsync(
                 browserExecutableFolder: null,
                 userDataFolder: userDataFolder,
-                options: options).ConfigureAwait(true);
-            await wv.EnsureCoreWebView2Async(c).ConfigureAwait(true);
+                options: null).ConfigureAwait(true);
+            await wv.EnsureCoreWebView2Async(environment).ConfigureAwait(true);
         }
         protected override void Dispose(bool disposing)
         {
