@@ -3,9 +3,6 @@ using System.Windows.Forms;
 
 namespace vellaRen
 {
-    using System;
-    using System.Windows.Forms;
-
     /// <summary>
     /// Arguments are read by position: service address, then user, then password. Any that are
     /// missing stay null and are passed to the form as null.
